@@ -2,15 +2,11 @@ using System;
 using System.Resources;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Ink;
-using System.Windows.Media.Animation;
 using Microsoft.Phone.Controls;
-using Microsoft.Devices;
 using Microsoft.Phone.Info;
 using Microsoft.Phone.Shell;
 using System.Runtime.InteropServices;
 
-using Microsoft.Xna.Framework.Media;
 using System.Windows.Resources;
 
 namespace Tallarel
@@ -138,89 +134,4 @@ namespace Tallarel
 		private bool m_bPhoneApplicationInitialized = false;
 		#endregion
     }
-}
-/**
-	@brief COM interface для отображения книги контактов
-*/
-[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("4350B02A-26FB-4125-800D-22072A09EEDC")]
-public interface IAddressBookContactProcessor
-{
-	/// <summary>
-	/// Called once per contact phone entry; _pProcessor is handed back unchanged as the caller's
-	/// context.
-	/// </summary>
-	void processContactInfo(IntPtr _pProcessor, string _strFirstName, string _strMiddleName, string _strLastName, string _strCompanyName, string _strPhone, int _nPhoneType);
-	/// <summary>
-	/// Signals the end of enumeration with the number of contacts reported.
-	/// </summary>
-	void processFinished(IntPtr _pCaller, int _ncount);
-}
-/**
-	@brief COM interface для отображения Global positioning system (GPS) встроенного в телефон
-*/
-[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("F86AC809-531E-4B2C-8453-F14EDA007E4E")]
-public interface IGPSEvents
-{
-	/// <summary>
-	/// Date and time arrive as separate integer fields rather than a single timestamp value.
-	/// </summary>
-	void positionChanged(
-		[In] IntPtr _pListener,
-		[In] float _fAltitude, 
-		[In] float _fCourse, 
-		[In] float _fHorAccuracy,
-		[In] float _fVerAccuracy,
-		[In] float _fLatitude,
-		[In] float _fLongintude,
-		[In] float _fSpeed,
-		[In] int _nYear,
-		[In] int _nMonth,
-		[In] int _nDay,
-		[In] int _nHour,
-		[In] int _nMin,
-		[In] int _nSec,
-		[In] int _nMilliSec
-		);
-	void statusChanged([In] IntPtr _pListener, [In] int _nStatus);
-}
-[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("0687BCC6-CF55-40A2-A9D3-3A44D00CDE83")]
-public interface ITallarelApplication
-{
-	/// <summary>
-	/// The callback object is passed as IUnknown, so the receiver queries it for the callback
-	/// interfaces it needs.
-	/// </summary>
-	void start([In, MarshalAs(UnmanagedType.IUnknown)] object _pCallback);
-}
-/**
-	@brief COM interface для звуковых функций 
-*/
-[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("00964261-1242-4E69-91DF-019BE41056C6")]
-public interface ISoundEvents
-{
-	void playStopped([In] IntPtr _pListener);
-}
-/**
-	@brief  COM interface для получения событий пользовательского интерфейса (нажатия, движка мыша, смена положения, ...)
-*/
-[ComImport, InterfaceType(ComInterfaceType.InterfaceIsIDispatch), Guid("76398C6B-8BBD-47F5-B256-6B6A8E7D9BDC")]
-public interface IUserEvents
-{
-	void postTouchDown([In] int _nX, [In] int _nY);
-	void postTouchUp([In] int _nX, [In] int _nY);
-	void postTouchMove([In] int _nX, [In] int _nY);
-	/// <summary>
-	/// The listener pointer must be set before posted events can be delivered.
-	/// </summary>
-	void setEventListener([In] IntPtr _pEventListener);
-	void postOrientationChanged();
-	void postForeground();
-	void postBackground();
-	void postMultiTouchBegin([In] int _nX1, [In] int _nY1, [In] int _nX2, [In] int _nY2);
-	void postMultiTouchProccess([In] int _nX1, [In] int _nY1, [In] int _nX2, [In] int _nY2);
-	/// <summary>
-	/// Multitouch ends with a single point, the finger that stays down.
-	/// </summary>
-	void postMultiTouchEnd([In] int _nX, [In] int _nY);
-    void postBackKeyPress();
 }

@@ -11,7 +11,7 @@ namespace Tallarel
         /// Codes: portrait up 1, portrait down 2, landscape left 3, landscape right 4, anything
         /// else 0.
         /// </summary>
-        public void getScreenOrientation([In] int _nOrientation)
+        public void getScreenOrientation([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nOrientation)
         {
             switch (m_pageOrientation)
             {

@@ -9,8 +9,8 @@ namespace Tallarel
     public interface IDisplayCallback
     {
         /// <summary>
-        /// Despite its name, this passes the orientation in; it returns nothing.
+        /// The orientation code comes back in the argument, passed by reference.
         /// </summary>
-        void getScreenOrientation([In] Int32 _nOrientation);
+        void getScreenOrientation([In, Out, MarshalAs(UnmanagedType.I4)] ref Int32 _nOrientation);
     }
 }

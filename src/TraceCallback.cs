@@ -5,11 +5,9 @@ namespace Tallarel
     [ClassInterface(ClassInterfaceType.None)]
     public class TraceCallback : Tallarel.ITraceCallback
     {
-        /// <summary>
-        /// Native trace text is accepted and discarded.
-        /// </summary>
         public void outputDebugString([In, MarshalAs(UnmanagedType.BStr)] string _strText)
         {
+            System.Diagnostics.Debug.WriteLine(_strText);
         }
     }
 }
