@@ -71,7 +71,7 @@ namespace Tallarel
             }
             else if (null == strUsage)
             {
-                Console.WriteLine("engine: commands: " + string.Join(" · ", ms_usage));
+                Console.WriteLine("engine: commands: " + string.Join(", ", ms_usage));
             }
             else if ((!strUsage.Contains(' ') && nSpace >= 0)
                 || !ms_engine._execute(strCommand, nSpace < 0 ? "" : strLine.Substring(nSpace + 1).Trim()))

@@ -10,9 +10,7 @@ namespace System.Windows.Media
     public enum Stretch
     {
         None,
-        Fill,
-        Uniform,
-        UniformToFill
+        Uniform
     }
 
     public abstract class Transform
@@ -84,7 +82,7 @@ namespace System.Windows.Media.Imaging
         /// <summary>
         /// Draws an Image whose source is a bitmap over this bitmap, through _transform. Each pixel
         /// takes the source pixel under its centre; Stretch None centres the source in the Image's
-        /// box, any other stretch scales it to fit.
+        /// box, Uniform scales it to fit.
         /// </summary>
         public void Render(UIElement _element, Transform _transform)
         {

@@ -59,8 +59,6 @@ namespace System.Windows
         }
 
         public Exception ExceptionObject { get; }
-
-        public bool Handled { get; set; }
     }
 
     public interface IApplicationService

@@ -32,7 +32,6 @@ namespace Microsoft.Xna.Framework.Audio
     public enum SoundState
     {
         Playing,
-        Paused,
         Stopped
     }
 
