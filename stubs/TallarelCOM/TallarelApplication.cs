@@ -248,12 +248,19 @@ namespace Tallarel
             return numbers;
         }
 
+        void _screenSize(out int _nWidth, out int _nHeight)
+        {
+            _nWidth = 0;
+            _nHeight = 0;
+            m_callback.getDrawCallback().getWidth(ref _nWidth);
+            m_callback.getDrawCallback().getHeight(ref _nHeight);
+        }
+
         string _screenSize()
         {
-            int nWidth = 0;
-            int nHeight = 0;
-            m_callback.getDrawCallback().getWidth(ref nWidth);
-            m_callback.getDrawCallback().getHeight(ref nHeight);
+            int nWidth;
+            int nHeight;
+            _screenSize(out nWidth, out nHeight);
             return nWidth + "x" + nHeight;
         }
 
@@ -263,10 +270,9 @@ namespace Tallarel
         /// </summary>
         void _drawRect(int _nX, int _nY, int _nWidth, int _nHeight, int _nColor)
         {
-            int nWidth = 0;
-            int nHeight = 0;
-            m_callback.getDrawCallback().getWidth(ref nWidth);
-            m_callback.getDrawCallback().getHeight(ref nHeight);
+            int nWidth;
+            int nHeight;
+            _screenSize(out nWidth, out nHeight);
             if (null == m_frame || m_frame.Length != nWidth * nHeight || m_nFrameWidth != nWidth)
             {
                 m_frame = new int[nWidth * nHeight];
