@@ -109,15 +109,19 @@ namespace Tallarel
                     onEvent("orientation " + nResult);
                     return true;
                 case "gps":
+                    if ("start" != _strArgs && "stop" != _strArgs)
+                    {
+                        return false;
+                    }
                     if ("start" == _strArgs)
                     {
                         m_callback.getGPSCallback().start();
                     }
-                    else if ("stop" == _strArgs)
+                    else
                     {
                         m_callback.getGPSCallback().stop();
                     }
-                    return "start" == _strArgs || "stop" == _strArgs;
+                    return true;
                 case "play":
                     if (null == n || n.Length < 2 || n.Length > 4 || n[1] <= 0 || (n.Length > 2 && n[2] <= 0) || (n.Length > 3 && n[3] <= 0))
                     {
