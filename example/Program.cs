@@ -223,7 +223,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Adds a contact to the phone; an empty company or phone is left out.
+        /// Adds a contact to the phone; an empty company or phone is left out, and so is the name
+        /// when all its parts are empty.
         /// </summary>
         static bool _contact(string[] _fields)
         {
@@ -234,9 +235,10 @@ namespace Host
             }
 
             Contact contact = new Contact();
-            contact.CompleteName.FirstName = _fields[0];
-            contact.CompleteName.MiddleName = _fields[1];
-            contact.CompleteName.LastName = _fields[2];
+            if ("" != _fields[0] + _fields[1] + _fields[2])
+            {
+                contact.CompleteName = new CompleteName() { FirstName = _fields[0], MiddleName = _fields[1], LastName = _fields[2] };
+            }
             if ("" != _fields[3])
             {
                 contact.Companies.Add(new ContactCompanyInformation() { CompanyName = _fields[3] });
@@ -258,7 +260,7 @@ namespace Host
             WriteableBitmap bitmap = (WriteableBitmap)image.Source;
             MemoryStream ppm = new MemoryStream();
             ppm.Write(Encoding.ASCII.GetBytes("P6\n" + bitmap.PixelWidth + " " + bitmap.PixelHeight + "\n255\n"));
-            foreach (int nPixel in bitmap.Pixels)
+            foreach (int nPixel in bitmap.ShownPixels)
             {
                 ppm.Write(new[] { (byte)(nPixel >> 16), (byte)(nPixel >> 8), (byte)nPixel });
             }

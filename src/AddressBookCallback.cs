@@ -67,11 +67,13 @@ namespace Tallarel
                     nPhoneNumberKind = (int)enumPhoneNumbers.Current.Kind;
                 }
 
+                // A contact with no name, such as a company-only entry, has no CompleteName; its
+                // name parts are sent as empty strings.
                 m_pAdressBookContactProcessor.processContactInfo(
                     m_pContactProcessor,
-                    contact.CompleteName.FirstName,
-                    contact.CompleteName.MiddleName,
-                    contact.CompleteName.LastName,
+                    null == contact.CompleteName ? String.Empty : contact.CompleteName.FirstName,
+                    null == contact.CompleteName ? String.Empty : contact.CompleteName.MiddleName,
+                    null == contact.CompleteName ? String.Empty : contact.CompleteName.LastName,
                     strCompanyName,
                     strPhoneNumber,
                     nPhoneNumberKind);

@@ -128,7 +128,7 @@ namespace Tallarel
             m_image.Source                              = m_bitmap;
         }
 
-        public void getWidth([In, MarshalAs(UnmanagedType.I4)] ref int _nWidth)
+        public void getWidth([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nWidth)
         {
             lock (m_bitmapLock)
             {
@@ -136,7 +136,7 @@ namespace Tallarel
             }
         }
 
-        public void getHeight([In, MarshalAs(UnmanagedType.I4)] ref int _nHeight)
+        public void getHeight([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nHeight)
         {
             lock (m_bitmapLock)
             {
@@ -184,6 +184,7 @@ namespace Tallarel
                         // The buffer is taken as 32-bit pixels, 4 bytes each, in the bitmap's own
                         // pixel format.
                         System.Buffer.BlockCopy(m_buffer, 0, pixels, 0, m_buffer.Length);
+                        m_bitmap.Invalidate();
                         m_image.Source = m_bitmap;
                     }
                 }

@@ -9,7 +9,10 @@ namespace Tallarel
         public void getAvailableFreeSpace([In, Out, MarshalAs(UnmanagedType.I8)] ref Int64 _lFreeSpace)
         {
             // Free bytes left within this app's isolated storage quota, not on the whole device.
-            _lFreeSpace = IsolatedStorageFile.GetUserStoreForApplication().AvailableFreeSpace;
+            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+            {
+                _lFreeSpace = store.AvailableFreeSpace;
+            }
         }
     }
 }

@@ -96,7 +96,7 @@ namespace Tallarel
         }
 
         public void
-        isFile([In, MarshalAs(UnmanagedType.I4)] ref int _nResult)
+        isFile([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nResult)
         {
             // Describes the entry most recently returned by next().
             _nResult = m_bIsFile == true ? 1 : 0;
@@ -104,7 +104,7 @@ namespace Tallarel
         
         public void
         next(
-            [In, MarshalAs(UnmanagedType.I4)] ref int _nResult,
+            [In, Out, MarshalAs(UnmanagedType.I4)] ref int _nResult,
             [In, Out, MarshalAs(UnmanagedType.BStr)] ref string _strFileName)
         {
             // Returns every file first, then every directory; _nResult 0 with an empty name marks
@@ -208,7 +208,7 @@ namespace Tallarel
 
             Uri url = new Uri("dirList.txt", UriKind.Relative);
             StreamResourceInfo streamInfo = Application.GetResourceStream(url);
-            StreamReader reader = new StreamReader(streamInfo.Stream);
+            using StreamReader reader = new StreamReader(streamInfo.Stream);
 
             string line = String.Empty;
             while ((line = reader.ReadLine()) != null)

@@ -8,8 +8,8 @@ namespace Tallarel
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     public interface IDrawCallback
     {
-        void getWidth([In, MarshalAs(UnmanagedType.I4)] ref int _nWidth);
-        void getHeight([In, MarshalAs(UnmanagedType.I4)] ref int _nHeight);
+        void getWidth([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nWidth);
+        void getHeight([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nHeight);
         /// <summary>
         /// Pixels are 32-bit, _nWidth by _nHeight, in _nDataSize bytes.
         /// </summary>

@@ -9,7 +9,7 @@ namespace Tallarel
     public interface IFindFileCallback
     {
         void find([In, MarshalAs(UnmanagedType.BStr)] string _strFindPath, [In, MarshalAs(UnmanagedType.I4)] int _nFoldersOnly);
-        void isFile([In, MarshalAs(UnmanagedType.I4)] ref int _nResult);
-        void next([In, MarshalAs(UnmanagedType.I4)] ref int _nResult, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string _strFileName);
+        void isFile([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nResult);
+        void next([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nResult, [In, Out, MarshalAs(UnmanagedType.BStr)] ref string _strFileName);
     }
 }

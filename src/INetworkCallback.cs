@@ -11,7 +11,7 @@ namespace Tallarel
         /// <summary>
         /// Both methods return their result through the ref argument; a nonzero value means true.
         /// </summary>
-        void isConnected([In, MarshalAs(UnmanagedType.I4)] ref Int32 _nConnected);
-        void isActiveConnectionGPRS([In, MarshalAs(UnmanagedType.I4)] ref Int32 _nGPRS);
+        void isConnected([In, Out, MarshalAs(UnmanagedType.I4)] ref Int32 _nConnected);
+        void isActiveConnectionGPRS([In, Out, MarshalAs(UnmanagedType.I4)] ref Int32 _nGPRS);
     }
 }

@@ -13,7 +13,7 @@ namespace Tallarel
         void setVolume([In, MarshalAs(UnmanagedType.I2)] ushort _ushVolume);
         void getSystemVolume([In, Out, MarshalAs(UnmanagedType.I2)] ref ushort _ushVolume);
         void setSystemVolume([In, MarshalAs(UnmanagedType.I2)] ushort _ushVolume);
-        void isPlaying([In, MarshalAs(UnmanagedType.I4)] ref int _nIsPlaying);
+        void isPlaying([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nIsPlaying);
         void setEventListener([In] IntPtr _pListener);
     }
 }

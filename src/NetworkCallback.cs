@@ -6,7 +6,7 @@ namespace Tallarel
     public class NetworkCallback : INetworkCallback
     {
         public void
-        isConnected([In, MarshalAs(UnmanagedType.I4)] ref int _nConnected)
+        isConnected([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nConnected)
         {
             // Writes 1 when any network is available, else 0.
             if (System.Net.NetworkInformation.NetworkInterface.GetIsNetworkAvailable() == true)
@@ -20,7 +20,7 @@ namespace Tallarel
         }
 
         public void
-        isActiveConnectionGPRS([In, MarshalAs(UnmanagedType.I4)] ref int _nGPRS)
+        isActiveConnectionGPRS([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nGPRS)
         {
             _nGPRS = 0;
             // Only GSM or CDMA mobile broadband counts as a GPRS connection; every other type

@@ -59,6 +59,13 @@ namespace Tallarel
                     m_nSampleRate   = _nSampleRate;
                     m_nChannels     = _nChannels;
 
+                    // The old instance is released, so its voice and handler don't outlive it.
+                    if (null != m_dynamicSoundEffect)
+                    {
+                        m_dynamicSoundEffect.BufferNeeded -= _dseBufferNeeded;
+                        m_dynamicSoundEffect.Dispose();
+                    }
+
                     // Any channel count other than 1 is treated as stereo.
                     m_dynamicSoundEffect = new DynamicSoundEffectInstance(_nSampleRate, (1 == _nChannels) ? AudioChannels.Mono : AudioChannels.Stereo);
                     // XNA audio in a Silverlight app needs FrameworkDispatcher.Update pumped
@@ -127,7 +134,7 @@ namespace Tallarel
             SoundEffect.MasterVolume = _ushVolume / (float)ushort.MaxValue;
         }
 
-        public void isPlaying([In, MarshalAs(UnmanagedType.I4)] ref int _nIsPlaying)
+        public void isPlaying([In, Out, MarshalAs(UnmanagedType.I4)] ref int _nIsPlaying)
         {
             if (null == m_dynamicSoundEffect)
             {

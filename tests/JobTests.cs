@@ -77,8 +77,8 @@ namespace Tallarel.Tests
         {
             Assert.Contains("engine: frame 480x800 sent", Phone.Run("rect 1 2 3 4 00ff00"));
             WriteableBitmap screen = Phone.Screen();
-            Assert.Equal(unchecked((int)0xFF00FF00), screen.Pixels[5 * 480 + 3]);
-            Assert.NotEqual(unchecked((int)0xFF00FF00), screen.Pixels[6 * 480 + 3]);
+            Assert.Equal(unchecked((int)0xFF00FF00), screen.ShownPixels[5 * 480 + 3]);
+            Assert.NotEqual(unchecked((int)0xFF00FF00), screen.ShownPixels[6 * 480 + 3]);
         }
 
         [Fact]
@@ -138,8 +138,9 @@ namespace Tallarel.Tests
         public void ContactsReachTheEngine()
         {
             Contacts.OnPhone.Clear();
-            string output = Phone.Run("contact Ivan|Petrovich|Sidorov|Acme|+7900|Work", "contact Anna|||||", "contacts");
-            Assert.Equal("engine: contact Ivan|Petrovich|Sidorov|Acme|+7900|2\nengine: contact Anna|||||-1\nengine: contacts end, 2\n", output);
+            string output = Phone.Run("contact Ivan|Petrovich|Sidorov|Acme|+7900|Work", "contact Anna|||||", "contact |||Acme|+7901|Work", "contacts");
+            Assert.Equal("engine: contact Ivan|Petrovich|Sidorov|Acme|+7900|2\nengine: contact Anna|||||-1\n"
+                + "engine: contact |||Acme|+7901|2\nengine: contacts end, 3\n", output);
         }
 
         [Fact]

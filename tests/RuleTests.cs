@@ -65,19 +65,26 @@ namespace Tallarel.Tests
             sound.getSystemVolume(ref ushVolume);
             Assert.Equal(0, ushVolume);
 
+            IntPtr data = Marshal.AllocHGlobal(8);
+            Phone.Capture(() =>
+            {
+                sound.play(data, 8, 8000, 1);
+                sound.play(data, 8, 8000, 1);
+                Deployment.Current.Dispatcher.RunPending();
+            });
             string output = Phone.Capture(() =>
             {
-                IntPtr data = Marshal.AllocHGlobal(8);
-                sound.play(data, 8, 8000, 1);
                 sound.setVolume(0);
                 sound.play(data, 4, 16000, 2);
-                Marshal.FreeHGlobal(data);
                 sound.getVolume(ref ushVolume);
                 Deployment.Current.Dispatcher.RunPending();
                 FrameworkDispatcher.Update();
             });
+            Marshal.FreeHGlobal(data);
             Assert.Equal(ushort.MaxValue, ushVolume);
             Assert.Contains("phone: sound plays 4 bytes, 16000 Hz, 2 channel(s), volume 1\n", output);
+            // The old format's queued sound is dropped with its instance.
+            Assert.DoesNotContain("8000 Hz", output);
         }
 
         [Fact]

@@ -64,6 +64,7 @@ namespace System.Windows.Media.Imaging
             PixelWidth = _nWidth;
             PixelHeight = _nHeight;
             Pixels = new int[_nWidth * _nHeight];
+            ShownPixels = new int[_nWidth * _nHeight];
         }
 
         public int PixelWidth { get; }
@@ -71,18 +72,24 @@ namespace System.Windows.Media.Imaging
         public int PixelHeight { get; }
 
         /// <summary>
-        /// 32-bit pixels, row by row; the screen shows them as they are.
+        /// 32-bit pixels, row by row; the screen shows them from the next Invalidate on.
         /// </summary>
         public int[] Pixels { get; }
 
+        /// <summary>
+        /// What the screen shows: Pixels as they were at the last Invalidate.
+        /// </summary>
+        public int[] ShownPixels { get; private set; }
+
         public void Invalidate()
         {
+            ShownPixels = (int[])Pixels.Clone();
         }
 
         /// <summary>
         /// Draws an Image whose source is a bitmap over this bitmap, through _transform. Each pixel
-        /// takes the source pixel under its centre; Stretch None centres the source in the Image's
-        /// box, Uniform scales it to fit.
+        /// takes the shown source pixel under its centre; Stretch None centres the source in the
+        /// Image's box, Uniform scales it to fit.
         /// </summary>
         public void Render(UIElement _element, Transform _transform)
         {
@@ -103,7 +110,7 @@ namespace System.Windows.Media.Imaging
                     int nY = (int)Math.Floor((point.Y - dTop) / dScale);
                     if (nX >= 0 && nX < source.PixelWidth && nY >= 0 && nY < source.PixelHeight)
                     {
-                        Pixels[y * PixelWidth + x] = source.Pixels[nY * source.PixelWidth + nX];
+                        Pixels[y * PixelWidth + x] = source.ShownPixels[nY * source.PixelWidth + nX];
                     }
                 }
             }

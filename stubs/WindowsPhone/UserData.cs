@@ -44,7 +44,10 @@ namespace Microsoft.Phone.UserData
 
     public class Contact
     {
-        public CompleteName CompleteName { get; } = new CompleteName();
+        /// <summary>
+        /// Null for a contact with no name, such as a company-only entry.
+        /// </summary>
+        public CompleteName CompleteName { get; set; }
 
         public List<ContactCompanyInformation> Companies { get; } = new List<ContactCompanyInformation>();
 

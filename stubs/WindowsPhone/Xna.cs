@@ -79,6 +79,16 @@ namespace Microsoft.Xna.Framework.Audio
             }
         }
 
+        /// <summary>
+        /// Stops the sound and drops what is still queued.
+        /// </summary>
+        public void Dispose()
+        {
+            State = SoundState.Stopped;
+            ms_playing.Remove(this);
+            m_buffers.Clear();
+        }
+
         internal void playOut()
         {
             if (0 == m_buffers.Count)
