@@ -92,7 +92,7 @@ namespace Tallarel
             img.Source                                  = m_bitmap;
 
             RotateTransform rotateTransform             = new RotateTransform();
-            rotateTransform.Angle                       = _nAngle * 1;
+            rotateTransform.Angle                       = _nAngle;
             rotateTransform.CenterX                     = nImageLen / 2;
             rotateTransform.CenterY                     = nImageLen / 2;
 
