@@ -54,7 +54,7 @@ namespace Tallarel
             // Ups are handled before downs. A finger lifted and another pressed in the same frame
             // then frees a slot before it is reused.
             System.Collections.Generic.IEnumerator<TouchPoint> points       = _e.GetTouchPoints(null).GetEnumerator();
-            bool                                               bProcessed   = false;
+            bool                                               bUpProcessed = false;
             while (points.MoveNext())
             {
                 TouchPoint  touchPoint = points.Current;
@@ -62,12 +62,12 @@ namespace Tallarel
                 {
                     if (_processTouchUp(touchPoint))
                     {
-                        bProcessed = true;
+                        bUpProcessed = true;
                     }
                 }
             }
 
-            bool    bProcessed1 = false;
+            bool    bDownProcessed = false;
             // A second pass over the same points picks out the downs.
             points.Reset();
             while (points.MoveNext())
@@ -77,14 +77,14 @@ namespace Tallarel
                 {
                     if (_processTouchDown(touchPoint))
                     {
-                        bProcessed1 = true;
+                        bDownProcessed = true;
                     }
                 }
             }
 
             // Moves are posted only for frames that carried no up or down, so a press is never
             // followed by a move in the same frame.
-            if (!bProcessed && !bProcessed1)
+            if (!bUpProcessed && !bDownProcessed)
             {
                 _processTouchMove(_e);
             }
